@@ -15,6 +15,7 @@ public partial class host
 	public const string site = "https://example.com/";
 	public List<string> printed = new List<string>();
 	public bool ended;
+	bool loaded;
 	TextWriter output;
 	int opened_seen;
 	Dictionary<GameObject, Dictionary<string, Action>> events = new Dictionary<GameObject, Dictionary<string, Action>>();
@@ -48,6 +49,9 @@ public partial class host
 		for (int i = 0; i < count && !ended; i++)
 		{
 			engine.frame();
+			// The frame after a load, in which the new scene's scripts start.
+			if (loaded) engine.frame();
+			loaded = false;
 			for (; opened_seen < engine.opened.Count; opened_seen++) write("open " + engine.opened[opened_seen]);
 			if (engine.quit_asked)
 			{
@@ -63,7 +67,7 @@ public partial class host
 	public void open(string scene)
 	{
 		SceneManager.LoadScene(scene);
-		frames(2);
+		frames(1);
 	}
 
 	// NAME is an active object's name, #N for the Nth of that name, and /CHILD for a child.
@@ -240,9 +244,10 @@ public partial class host
 		engine.any_key_down = true;
 		call(handler(source, "press"));
 		frames(1);
-		for (int i = 1; i <= 5; i++)
+		// A drag lasts longer than the 0.2 s in which a palette button stays marked as dragged.
+		for (int i = 1; i <= 15; i++)
 		{
-			engine.mouse = from + Vector3.Scale(new Vector3(i / 5f, i / 5f, i / 5f), to - from);
+			engine.mouse = from + Vector3.Scale(new Vector3(i / 15f, i / 15f, i / 15f), to - from);
 			call(handler(source, "drag"));
 			frames(1);
 		}

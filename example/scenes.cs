@@ -28,6 +28,7 @@ public partial class host
 	void build(string scene)
 	{
 		write("scene " + scene);
+		loaded = true;
 		var canvas = make("Canvas", null, 0, 0, 1920, 1080);
 		if (scene == "levels") build_levels(canvas);
 		else build_level(canvas, scene);

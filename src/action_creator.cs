@@ -246,10 +246,7 @@ public class action_creator : MonoBehaviour
         if(myalldivars.Count()>0){
             if (myalldivars.Count() > 1)
             {
-                // Random.Range with ints excludes the upper bound, so with Count - 1 as the bound
-                // the last wall in the list is never picked; with 3 walls only index 0 or 1 can be
-                // hidden.
-                myhiddendivars.Add(myalldivars[Random.Range(0, myalldivars.Count() - 1)]);
+                myhiddendivars.Add(myalldivars[Random.Range(0, myalldivars.Count())]);
             }
             else if (Random.Range(0f, 2f) >= 1)
             {

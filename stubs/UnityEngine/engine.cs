@@ -246,6 +246,7 @@ namespace UnityEngine
 
 		// Boxes at their world positions, of their rect size times their world scale. Colliders on
 		// one body don't meet; a message goes to the collider's object and to its body's object.
+		// Ended contacts are told before new ones.
 		static void triggers()
 		{
 			var colliders = scene_components<BoxCollider2D>().Where(c => c.enabled && c.gameObject.activeInHierarchy && (body(c) == null || body(c).simulated)).ToList();
@@ -259,15 +260,15 @@ namespace UnityEngine
 					if ((body(a) == null || body(a) != body(b)) && overlap(a, b)) now_touching.Add((a, b));
 				}
 			}
-			foreach (var pair in now_touching.Where(p => !touching.Contains(p) && !touching.Contains((p.Item2, p.Item1))))
-			{
-				send(pair.Item1, "OnTriggerEnter2D", pair.Item2);
-				send(pair.Item2, "OnTriggerEnter2D", pair.Item1);
-			}
 			foreach (var pair in touching.Where(p => !now_touching.Contains(p) && !now_touching.Contains((p.Item2, p.Item1))))
 			{
 				send(pair.Item1, "OnTriggerExit2D", pair.Item2);
 				send(pair.Item2, "OnTriggerExit2D", pair.Item1);
+			}
+			foreach (var pair in now_touching.Where(p => !touching.Contains(p) && !touching.Contains((p.Item2, p.Item1))))
+			{
+				send(pair.Item1, "OnTriggerEnter2D", pair.Item2);
+				send(pair.Item2, "OnTriggerEnter2D", pair.Item1);
 			}
 			touching = now_touching;
 		}
