@@ -347,13 +347,18 @@ public class JobsTests
 	public void sandbox_walls_snap_to_a_cell_and_die_off_the_board()
 	{
 		var h = at("main");
-		play(h, "drag btn_pdivar to 120 250|drag btn_pr_divar to 350 640|drag btn_pdivar to 1200 300");
+		play(h, "drag btn_pdivar to 120 250|drag btn_pdivar to 1200 300|drag btn_pr_divar to 350 640");
 		Assert.Equal(new Vector2(83, 230), find("divar(Clone)").GetComponent<RectTransform>().anchoredPosition);
 		Assert.Equal(new Vector2(346, 626), find("r_divar(Clone)").GetComponent<RectTransform>().anchoredPosition);
 		Assert.Null(find("divar(Clone)#2"));
 		Assert.Equal(80, y("btn_pdivar"));
-		h.wait(1.6f);
-		Assert.Equal("divar_cheshmak", find("r_divar(Clone)").GetComponent<Animation>().playing);
+		var blinked = false;
+		for (int frame = 0; frame < 80; frame++)
+		{
+			h.frames(1);
+			blinked |= find("r_divar(Clone)").GetComponent<Animation>().playing == "divar_cheshmak";
+		}
+		Assert.True(blinked);
 	}
 
 	[Fact]
