@@ -109,7 +109,7 @@ public partial class host
 			Dictionary<string, Action> bound;
 			if (events.TryGetValue(g, out bound) && bound.ContainsKey(name)) return bound[name];
 			var clicks = g.GetComponent<timeline_clicks>();
-			if (name == "click" && clicks != null && g.GetComponent<RectTransform>() != null)
+			if (name == "click" && clicks != null)
 			{
 				if (g.name.StartsWith("forward")) return clicks.forwardclick;
 				if (g.name.StartsWith("turnleft")) return clicks.turnclick;
