@@ -3,11 +3,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static gestures;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of shared/jobs.md, through the host's scenes and gestures.
-public class JobsTests
+// The gestures and lookups that the tests share.
+public static class gestures
 {
 	public static GameObject find(string name) { return host.find(name); }
 
@@ -35,7 +36,11 @@ public class JobsTests
 
 	public static float y(string name) { return ((RectTransform)find(name).transform).anchoredPosition.y; }
 	public static action_creator creator() { return find("timeline_panel").GetComponent<action_creator>(); }
+}
 
+// One test a job of shared/jobs.md, through the host's scenes and gestures.
+public class JobsTests
+{
 	[Fact]
 	public void splash_ignores_an_early_tap_then_a_tap_shows_the_menu()
 	{

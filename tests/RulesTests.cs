@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Xunit;
-using static JobsTests;
+using static gestures;
 
 // The rules that the jobs rest on: their branches and refusals.
 public class RulesTests
