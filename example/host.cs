@@ -28,6 +28,7 @@ public partial class host
 		engine.build = build;
 		engine.prefs_file = prefs_file;
 		engine.reset("levels");
+		loaded = false;
 		engine.frame();
 	}
 

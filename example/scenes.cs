@@ -29,6 +29,7 @@ public partial class host
 	{
 		write("scene " + scene);
 		loaded = true;
+		events.Clear();
 		var canvas = make("Canvas", null, 0, 0, 1920, 1080);
 		if (scene == "levels") build_levels(canvas);
 		else build_level(canvas, scene);
