@@ -172,7 +172,7 @@ public class JobsTests
 	public void tabs_show_their_palette_and_the_repeat_tab_removes_the_hand_in_level7()
 	{
 		var h = at("main");
-		h.run("tap tab_start");
+		play(h, "tap tab_move|tap tab_start");
 		Assert.True(find("btn_pdivar").GetComponent<RawImage>().enabled);
 		Assert.True(find("btn_pstart").GetComponent<RawImage>().enabled);
 		Assert.False(find("btn_pforward").GetComponent<RawImage>().enabled);
@@ -246,10 +246,12 @@ public class JobsTests
 	{
 		var h = at("main");
 		play(h, "drag btn_pforward onto timeline_panel|tap tab_croshes|drag btn_prepeat onto timeline_panel|tap tab_move|drag btn_pturn onto repeat(Clone)");
-		h.run("tap repeat(Clone)");
+		play(h, "tap tab_ifs|drag btn_pcheckforward onto repeat(Clone)|tap repeat(Clone)");
 		Assert.Null(find("repeat(Clone)"));
 		Assert.Null(find("turnleft(Clone)"));
 		Assert.Null(find("repeatline"));
+		Assert.Null(find("checkforward(Clone)"));
+		Assert.Null(find("chknot"));
 		h.run("tap forward(Clone)");
 		Assert.Empty(creator()._myActions);
 	}
