@@ -81,7 +81,6 @@ namespace UnityEngine
 		// Takes a built hierarchy out of the scene: a prefab, which only Instantiate copies.
 		public static void asset(GameObject root)
 		{
-			root.is_asset = true;
 			objects.Remove(root);
 			foreach (var child in root.transform.children) asset(child.gameObject);
 		}

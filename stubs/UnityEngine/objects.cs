@@ -114,7 +114,6 @@ namespace UnityEngine
 	{
 		internal List<Component> components = new List<Component>();
 		internal RectTransform rect_transform;
-		internal bool is_asset;
 		public string tag = "Untagged";
 		public bool activeSelf { get; internal set; } = true;
 
