@@ -38,8 +38,8 @@ public class sl_handle : MonoBehaviour {
 		if (openlvl>=6) {
 			GameObject.Find("btn_fasl2").GetComponent<Button>().enabled = true;
 			GameObject.Find("btn_fasl1").transform.Find("txt_tedad").GetComponent<Text>().text = "6/6";
-			// With openlvl 9 this label reads 2/6. At exactly 6 it reads -1/6.
-			GameObject.Find("btn_fasl2").transform.Find("txt_tedad").GetComponent<Text>().text = (openlvl-7)+"/6";
+			// With openlvl 9 this label reads 3/6. At exactly 6 it reads 0/6.
+			GameObject.Find("btn_fasl2").transform.Find("txt_tedad").GetComponent<Text>().text = (openlvl-6)+"/6";
 			GameObject.Find("img_islockf2").GetComponent<Image>().enabled = false;
 			GameObject.Find("img_islockf3").GetComponent<Image>().enabled = true;
 		}
@@ -47,8 +47,8 @@ public class sl_handle : MonoBehaviour {
 			GameObject.Find("btn_fasl3").GetComponent<Button>().enabled = true;
 			GameObject.Find("btn_fasl1").transform.Find("txt_tedad").GetComponent<Text>().text = "6/6";
 			GameObject.Find("btn_fasl2").transform.Find("txt_tedad").GetComponent<Text>().text = "6/6";
-			// With openlvl 15 this label reads 2/8.
-			GameObject.Find("btn_fasl3").transform.Find("txt_tedad").GetComponent<Text>().text = (openlvl-13)+"/8";
+			// With openlvl 15 this label reads 3/8.
+			GameObject.Find("btn_fasl3").transform.Find("txt_tedad").GetComponent<Text>().text = (openlvl-12)+"/8";
 			GameObject.Find("img_islockf3").GetComponent<Image>().enabled = false;
 		}
 		if (openlvl>=20) {

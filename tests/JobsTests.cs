@@ -115,9 +115,14 @@ public class JobsTests
 		Assert.Equal("", find("btn_m10/Text").GetComponent<Text>().text);
 		Assert.Equal("9", find("btn_m9/Text").GetComponent<Text>().text);
 		Assert.Equal("6/6", find("btn_fasl1/txt_tedad").GetComponent<Text>().text);
-		Assert.Equal("2/6", find("btn_fasl2/txt_tedad").GetComponent<Text>().text);
+		Assert.Equal("3/6", find("btn_fasl2/txt_tedad").GetComponent<Text>().text);
 		Assert.False(find("img_islockf2").GetComponent<Image>().enabled);
 		Assert.True(find("img_islockf3").GetComponent<Image>().enabled);
+		// Issue 8: at the thresholds a chapter's label starts from 0.
+		at("levels", 6);
+		Assert.Equal("0/6", find("btn_fasl2/txt_tedad").GetComponent<Text>().text);
+		at("levels", 12);
+		Assert.Equal("0/8", find("btn_fasl3/txt_tedad").GetComponent<Text>().text);
 	}
 
 	[Fact]
