@@ -64,7 +64,7 @@ public class intro_handle : MonoBehaviour {
             // list, from the chapter list to the menu, and from the menu it quits.
             if (GameObject.Find("EventSystem").GetComponent<sl_handle>().isins != 0) {
                 GameObject.Find("EventSystem").GetComponent<sl_handle>().isins = 0;
-                for (int i = 1; i <= 3; i++) {
+                for (int i = 1; i <= 4; i++) {
                     GameObject.Find("fasl" + i + "_place").transform.position = new Vector2(0, 100);
                 }
                 GameObject.Find("Content").GetComponent<RectTransform>().offsetMin = new Vector2(GameObject.Find("Content").GetComponent<RectTransform>().offsetMin.x, 0);

@@ -108,9 +108,8 @@ public class sl_handle : MonoBehaviour {
 	public void BtnBack() {
 		if (isins!=0) {
 			isins = 0;
-			// Only chapter panels 1 to 3 are moved back, so fasl4_place stays where BtnF placed
-			// it.
-			for (int i=1; i<=3; i++) {
+			// All four chapter panels are moved back, whichever BtnF placed.
+			for (int i=1; i<=4; i++) {
 				GameObject.Find("fasl"+i+"_place").transform.position = new Vector2(0, 100);
 			}
 			GameObject.Find("Content").GetComponent<RectTransform>().offsetMin = new Vector2(GameObject.Find("Content").GetComponent<RectTransform>().offsetMin.x, 0);

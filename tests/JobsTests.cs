@@ -18,9 +18,9 @@ public static class gestures
 	}
 
 	// The menu, after the splash was skipped.
-	public static host menu()
+	public static host menu(int level = 1)
 	{
-		var h = new host();
+		var h = at("levels", level);
 		play(h, "wait 3|tap intro_back|wait 1");
 		return h;
 	}
@@ -128,14 +128,14 @@ public class JobsTests
 	[Fact]
 	public void a_chapter_opens_and_back_goes_to_the_list_then_the_menu()
 	{
-		var h = menu();
-		play(h, "tap intro_MPlay|tap btn_fasl1");
-		Assert.Equal(1, find("EventSystem").GetComponent<sl_handle>().isins);
-		Assert.Equal(0, find("fasl1_place").transform.position.y);
+		var h = menu(30);
+		play(h, "tap intro_MPlay|tap btn_fasl4");
+		Assert.Equal(4, find("EventSystem").GetComponent<sl_handle>().isins);
+		Assert.Equal(0, find("fasl4_place").transform.position.y);
 		Assert.Equal(4000, find("Content").GetComponent<RectTransform>().offsetMin.y);
 		h.run("tap btn_back");
 		Assert.Equal(0, find("EventSystem").GetComponent<sl_handle>().isins);
-		Assert.Equal(100, find("fasl1_place").transform.position.y);
+		Assert.Equal(100, find("fasl4_place").transform.position.y);
 		h.run("tap btn_back");
 		Assert.Equal(1, find("intro_back").transform.localScale.y);
 	}

@@ -27,9 +27,10 @@ public class RulesTests
 	[Fact]
 	public void escape_goes_back_one_layer_and_quits_on_the_menu()
 	{
-		var h = menu();
-		play(h, "tap intro_MPlay|tap btn_fasl1|key Escape");
+		var h = menu(30);
+		play(h, "tap intro_MPlay|tap btn_fasl4|key Escape");
 		Assert.Equal(0, find("EventSystem").GetComponent<sl_handle>().isins);
+		Assert.Equal(100, find("fasl4_place").transform.position.y);
 		Assert.Equal(0, find("intro_back").transform.localScale.y);
 		h.run("key Escape");
 		Assert.Equal(1, find("intro_back").transform.localScale.y);
