@@ -166,23 +166,27 @@ public class chkforward_handler : MonoBehaviour
 
      public void turncrnot() {
         // The dropped block was first appended to _myActions by the main branch in the same mouse
-        // release, so the last entry is removed to move it into the else list. With an empty
-        // _myActions this throws.
+        // release, so the last entry is destroyed and removed, and a new block is made for the
+        // else list. With an empty _myActions this throws.
+        Destroy(_myActions[_myActions.Count -1]);
         _myActions.RemoveAt(_myActions.Count -1);
         _mynotActions.Add(Instantiate(act_turn, new Vector2(act_fasele, transform.position.y), transform.rotation, transform.parent));
     }
 
     public void forwardcrnot() {
+        Destroy(_myActions[_myActions.Count -1]);
         _myActions.RemoveAt(_myActions.Count -1);
         _mynotActions.Add(Instantiate(act_forward, new Vector2(act_fasele, transform.position.y), transform.rotation, transform.parent));
     }
 
     public void repeatcrnot() {
+        Destroy(_myActions[_myActions.Count -1]);
         _myActions.RemoveAt(_myActions.Count -1);
         _mynotActions.Add(Instantiate(act_repeat, new Vector2(act_fasele, transform.position.y), transform.rotation, transform.parent));
     }
 
     public void chkforwardcrnot() {
+        Destroy(_myActions[_myActions.Count -1]);
         _myActions.RemoveAt(_myActions.Count -1);
         _mynotActions.Add(Instantiate(act_chkforward, new Vector2(act_fasele, transform.position.y), transform.rotation, transform.parent));
     }

@@ -211,11 +211,14 @@ public class JobsTests
 	{
 		var h = at("main");
 		play(h, "tap tab_croshes|drag btn_prepeat onto timeline_panel|tap tab_ifs|drag btn_pcheckforward onto timeline_panel|tap tab_move");
-		play(h, "drag btn_pforward onto repeat(Clone)|drag btn_pturn onto checkforward(Clone)|drag btn_pforward onto checkforward(Clone)/chknot");
+		play(h, "drag btn_pforward onto repeat(Clone)|drag btn_pforward onto checkforward(Clone)|drag btn_pturn onto checkforward(Clone)/chknot");
 		Assert.Equal(2, creator()._myActions.Count);
 		Assert.Equal("forward(Clone)", find("repeat(Clone)").GetComponent<repeat_handler>()._myActions.Single().name);
-		Assert.Equal("turnleft(Clone)", find("checkforward(Clone)").GetComponent<chkforward_handler>()._myActions.Single().name);
-		Assert.Equal("forward(Clone)", find("checkforward(Clone)").GetComponent<chkforward_handler>()._mynotActions.Single().name);
+		Assert.Equal("forward(Clone)", find("checkforward(Clone)").GetComponent<chkforward_handler>()._myActions.Single().name);
+		Assert.Equal("turnleft(Clone)", find("checkforward(Clone)").GetComponent<chkforward_handler>()._mynotActions.Single().name);
+		// Issue 10: the drop on chknot leaves no stray copy.
+		Assert.NotNull(find("turnleft(Clone)"));
+		Assert.Null(find("turnleft(Clone)#2"));
 	}
 
 	[Fact]
