@@ -255,42 +255,14 @@ public class timeline_clicks : MonoBehaviour {
     }
     /// <summary>
     /// A check block owns two child lists, for the true and the not branches, plus the not marker
-    /// and line objects. All of them are destroyed before the block itself.
+    /// and line objects. Its kill destroys all of them, a nested repeat or check through its own
+    /// kill, and then the block itself.
     /// </summary>
     public void chkforwardclick(){
         if (!GameObject.Find("EventSystem").GetComponent<timeline_clicks>().isplaying)
         {
             myactioncreator._myActions.Remove(this.gameObject);
-            foreach (GameObject x in this.gameObject.GetComponent<chkforward_handler>()._myActions)
-            {
-                if (x != null)
-                {
-                    Destroy(x);
-                }
-            }
-            foreach (GameObject x in this.gameObject.GetComponent<chkforward_handler>()._mynotActions)
-            {
-                if (x != null)
-                {
-                    Destroy(x);
-                }
-            }
-            this.gameObject.GetComponent<chkforward_handler>()._myActions.Clear();
-            this.gameObject.GetComponent<chkforward_handler>()._mynotActions.Clear();
-            try
-            {
-                Destroy(this.gameObject.GetComponent<chkforward_handler>().chknot);
-            }
-            catch (System.Exception)
-            {
-            }
-            try
-            {
-                Destroy(this.gameObject.GetComponent<chkforward_handler>().chkline);
-            }
-            catch (System.Exception)
-            {
-            }
+            this.gameObject.GetComponent<chkforward_handler>().kill();
             if (myactioncreator.act_faselefasele < -3f)
             {
                 myactioncreator.act_faselefasele += this.gameObject.GetComponent<RectTransform>().rect.width * 0.545f;
@@ -304,7 +276,6 @@ public class timeline_clicks : MonoBehaviour {
             {
                 myactioncreator.act_faselefasele = 0f;
             }
-            Destroy(this.gameObject);
         }
     }
 

@@ -250,7 +250,7 @@ public class JobsTests
 	}
 
 	[Fact]
-	public void a_tap_deletes_a_block_and_a_repeat_with_its_children()
+	public void a_tap_deletes_a_block_and_a_repeat_or_a_check_with_its_children()
 	{
 		var h = at("main");
 		play(h, "drag btn_pforward onto timeline_panel|tap tab_croshes|drag btn_prepeat onto timeline_panel|tap tab_move|drag btn_pturn onto repeat(Clone)");
@@ -261,6 +261,15 @@ public class JobsTests
 		Assert.Null(find("checkforward(Clone)"));
 		Assert.Null(find("chknot"));
 		h.run("tap forward(Clone)");
+		Assert.Empty(creator()._myActions);
+		// Issue 12: a check takes a nested repeat with its block, and its else blocks.
+		play(h, "drag btn_pcheckforward onto timeline_panel|tap tab_croshes|drag btn_prepeat onto checkforward(Clone)|tap tab_move|drag btn_pforward onto repeat(Clone)");
+		play(h, "drag btn_pturn onto checkforward(Clone)/chknot|tap checkforward(Clone)");
+		Assert.Null(find("checkforward(Clone)"));
+		Assert.Null(find("turnleft(Clone)"));
+		Assert.Null(find("repeat(Clone)"));
+		Assert.Null(find("repeatline"));
+		Assert.Null(find("forward(Clone)"));
 		Assert.Empty(creator()._myActions);
 	}
 
