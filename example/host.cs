@@ -86,11 +86,18 @@ public partial class host
 		return found;
 	}
 
-	// What the pointer can hit: shown, not squashed to nothing, its image taking raycasts and its
-	// button enabled.
+	// Where the pointer can reach: the screen, the 1920 x 1080 Canvas.
+	static bool on_screen(GameObject o)
+	{
+		var p = o.transform.position;
+		return p.x >= 0 && p.x <= 1920 && p.y >= 0 && p.y <= 1080;
+	}
+
+	// What the pointer can hit: shown on the screen, not squashed to nothing, its image taking
+	// raycasts and its button enabled.
 	static bool hittable(GameObject o)
 	{
-		if (o == null || !o.activeInHierarchy) return false;
+		if (o == null || !o.activeInHierarchy || !on_screen(o)) return false;
 		for (var t = o.transform; t != null; t = t.parent)
 		{
 			if (t.localScale.x == 0 || t.localScale.y == 0) return false;
@@ -252,12 +259,14 @@ public partial class host
 			call(handler(source, "drag"));
 			frames(1);
 		}
-		if (onto != null) hover(onto, true);
+		// The pointer enters the target only where it lies on the screen.
+		bool enters = onto != null && on_screen(onto);
+		if (enters) hover(onto, true);
 		frames(1);
 		engine.keys_up.Add(KeyCode.Mouse0);
 		call(handler(source, "drop"));
 		frames(1);
-		if (onto != null) hover(onto, false);
+		if (enters) hover(onto, false);
 		frames(1);
 	}
 

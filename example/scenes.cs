@@ -56,10 +56,12 @@ public partial class host
 		for (int f = 2; f <= 3; f++) add<Image>(make("img_islockf" + f, content, 300 * f, 600));
 		var places = new GameObject[5];
 		for (int f = 1; f <= 4; f++) places[f] = make("fasl" + f + "_place", canvas, 0, 100, 1920, 1080);
+		// Each chapter's buttons lie in a row from x 200, within the screen.
+		int[] firsts = { 0, 1, 7, 13, 21 };
 		for (int m = 1; m <= 24; m++)
 		{
-			int marhale = m;
-			var btn = make("btn_m" + m, places[m <= 6 ? 1 : m <= 12 ? 2 : m <= 20 ? 3 : 4], 150 * m, 500);
+			int marhale = m, fasl = m <= 6 ? 1 : m <= 12 ? 2 : m <= 20 ? 3 : 4;
+			var btn = make("btn_m" + m, places[fasl], 200 * (m - firsts[fasl] + 1), 500);
 			add<Image>(btn);
 			add<Button>(btn);
 			add<Text>(make("Text", btn, 0, 0)).text = m.ToString();

@@ -34,6 +34,14 @@ public static class gestures
 		return h;
 	}
 
+	// A level won: two markers ahead of the robot, reached by two forwards.
+	public static host won(string scene, int level)
+	{
+		var h = at(scene, level);
+		play(h, "put inja 477 628|put inja 477 495|drag btn_pforward onto timeline_panel|drag btn_pforward onto timeline_panel|tap btn_progstart|wait 4");
+		return h;
+	}
+
 	public static float y(string name) { return ((RectTransform)find(name).transform).anchoredPosition.y; }
 	public static action_creator creator() { return find("timeline_panel").GetComponent<action_creator>(); }
 }
@@ -143,9 +151,9 @@ public class JobsTests
 	[Fact]
 	public void a_level_button_loads_its_level()
 	{
-		var h = at("levels", 3);
-		h.run("tap btn_m3");
-		Assert.Equal("level3", SceneManager.GetActiveScene().name);
+		var h = at("levels", 20);
+		play(h, "tap btn_fasl3|tap btn_m20");
+		Assert.Equal("level20", SceneManager.GetActiveScene().name);
 	}
 
 	[Fact]
@@ -322,17 +330,19 @@ public class JobsTests
 	[Fact]
 	public void victory_buttons_go_next_replay_and_to_the_menu()
 	{
-		var h = at("level1");
-		h.run("tap btn_nxt");
-		Assert.Equal("level2", SceneManager.GetActiveScene().name);
+		var h = won("level3", 3);
 		h.run("tap btn_rep");
-		Assert.Equal("level2", SceneManager.GetActiveScene().name);
-		h = at("level20", 21);
+		Assert.Equal("level3", SceneManager.GetActiveScene().name);
+		Assert.Equal(-2000, find("vic_btns").transform.position.y);
+		h = won("level3", 3);
+		h.run("tap btn_nxt");
+		Assert.Equal("level4", SceneManager.GetActiveScene().name);
+		h = won("level20", 21);
 		h.run("tap btn_nxt");
 		h.wait(0.1f);
 		Assert.Equal("levels", SceneManager.GetActiveScene().name);
 		Assert.Equal(3, find("EventSystem").GetComponent<sl_handle>().isins);
-		h = at("level8", 8);
+		h = won("level8", 8);
 		h.run("tap btn_menu");
 		h.wait(0.1f);
 		Assert.Equal(2, find("EventSystem").GetComponent<sl_handle>().isins);

@@ -64,6 +64,8 @@ public class RulesTests
 		var h = at("level3", 5);
 		play(h, "put inja 477 628|drag btn_pforward onto timeline_panel|tap btn_progstart|wait 3");
 		Assert.Equal(-2000, find("vic_btns").transform.position.y);
+		h.run("tap btn_nxt");
+		Assert.Equal("level3", SceneManager.GetActiveScene().name);
 		h = at("level1", 5);
 		play(h, "put inja 477 628|tap tut_back|tap tut_back|tap tut_back|tap tut_back");
 		play(h, "drag btn_pforward onto timeline_panel|drag btn_pforward onto timeline_panel|tap btn_progstart|wait 3");
