@@ -78,9 +78,8 @@ public class sl_handle : MonoBehaviour {
 			GameObject.Find("Content").GetComponent<RectTransform>().offsetMax = new Vector2(GameObject.Find("Content").GetComponent<RectTransform>().offsetMax.x, 4000);
 			break;
 		case 2:
-			// Chapter 2 requires openlvl above 6. The Start method enables its button from openlvl
-			// 6 onward.
-			if (openlvl>6) {
+			// Chapter 2 opens from openlvl 6 onward, as the Start method enables its button.
+			if (openlvl>=6) {
 				isins = 2;
 				GameObject.Find("fasl2_place").transform.position = new Vector2(0, 0);
 				GameObject.Find("Content").GetComponent<RectTransform>().offsetMin = new Vector2(GameObject.Find("Content").GetComponent<RectTransform>().offsetMin.x, 4000);
@@ -88,7 +87,7 @@ public class sl_handle : MonoBehaviour {
 			}
 			break;
 		case 3:
-			if (openlvl>12) {
+			if (openlvl>=12) {
 				isins = 3;
 				GameObject.Find("fasl3_place").transform.position = new Vector2(0, 0);
 				GameObject.Find("Content").GetComponent<RectTransform>().offsetMin = new Vector2(GameObject.Find("Content").GetComponent<RectTransform>().offsetMin.x, 4000);

@@ -4,6 +4,7 @@ using UnityEngine.UI;
 public class chk_handler : MonoBehaviour
 {
     public bool iscol;
+    private int tedad_divar;
     public RawImage myrawimage;
     public Texture t_mosbat;
     public Texture t_manfi;
@@ -27,17 +28,21 @@ public class chk_handler : MonoBehaviour
     {
         if (col.name.StartsWith("divar") || col.name.StartsWith("r_divar"))
         {
+            tedad_divar++;
             myrawimage.texture = t_mosbat;
             iscol = true;
         }
     }
 
     /// <summary>
-    /// Leaving any collider clears the flag, even one that did not set it.
+    /// The flag is cleared only when the last wall that touches the probe is left.
     /// </summary>
     private void OnTriggerExit2D(Collider2D col)
     {
-        myrawimage.texture = t_manfi;
-        iscol = false;
+        if ((col.name.StartsWith("divar") || col.name.StartsWith("r_divar")) && --tedad_divar == 0)
+        {
+            myrawimage.texture = t_manfi;
+            iscol = false;
+        }
     }
 }

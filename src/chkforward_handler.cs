@@ -114,19 +114,18 @@ public class chkforward_handler : MonoBehaviour
     /// </summary>
     public void kill() {
         foreach (var x in _myActions) {
-            // x.name is read before the null test below, so a destroyed entry reaches the name
-            // check first.
-            if (x.name.StartsWith("repeat(Clone)"))
+            // A destroyed entry is passed over before its name is read.
+            if (x != null && x.name.StartsWith("repeat(Clone)"))
                 x.gameObject.GetComponent<repeat_handler>().kill();
-            else if (x.name.StartsWith("checkforward(Clone)"))
+            else if (x != null && x.name.StartsWith("checkforward(Clone)"))
                 x.gameObject.GetComponent<chkforward_handler>().kill();
             else if (x != null)
                 Destroy(x);
         }
         foreach (var x in _mynotActions) {
-            if (x.name.StartsWith("repeat(Clone)"))
+            if (x != null && x.name.StartsWith("repeat(Clone)"))
                 x.gameObject.GetComponent<repeat_handler>().kill();
-            else if (x.name.StartsWith("checkforward(Clone)"))
+            else if (x != null && x.name.StartsWith("checkforward(Clone)"))
                 x.gameObject.GetComponent<chkforward_handler>().kill();
             else if (x != null)
                 Destroy(x);

@@ -14,6 +14,7 @@ public class gp_chinesh : MonoBehaviour
     private Vector2 lastpos;
     private bool isonmaane;
     private bool iscol;
+    private int tedad_maane;
 
     // Use this for initialization
     void Start()
@@ -150,17 +151,18 @@ public class gp_chinesh : MonoBehaviour
     void OnTriggerEnter2D(Collider2D col)
     {
         // Only objects whose names start with these prefixes count as occupying a cell; entering
-        // any other trigger clears the occupied flag.
+        // any other trigger leaves the flag to the occupiers still touched.
         if (col.name.StartsWith("obj_player")
                 || col.name.StartsWith("divar")
                 || col.name.StartsWith("r_divar"))
         {
+            tedad_maane++;
             isonmaane = true;
             iscol = true;
         }
         else
         {
-            isonmaane = false;
+            isonmaane = tedad_maane > 0;
         }
     }
 
@@ -170,8 +172,10 @@ public class gp_chinesh : MonoBehaviour
                 || col.name.StartsWith("divar")
                 || col.name.StartsWith("r_divar"))
         {
-            isonmaane = false;
-            iscol = false;
+            // Cleared only when the last occupier still touched is left.
+            tedad_maane--;
+            isonmaane = tedad_maane > 0;
+            iscol = tedad_maane > 0;
         }
         else
         {

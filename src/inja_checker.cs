@@ -177,20 +177,21 @@ public class inja_checker : MonoBehaviour
         if (col.name == "inja" && GameObject.Find("EventSystem").GetComponent<timeline_clicks>().isplaying)
         {
             col.GetComponent<Animation>().Play("inja_destroy");
-            StartCoroutine("isend");
-            // Only the latest marker is stored; if two are hit within 0.75 s, the coroutine that
-            // runs first moves the later marker off-screen and the earlier one stays.
+            // The marker is stored before isend starts, which takes it as its own before its
+            // first wait, so markers hit within 0.75 s each go off-screen.
             this.lastinja = col.gameObject;
+            StartCoroutine("isend");
             _injas.Add(col.gameObject);
         }
     }
 
     public IEnumerator isend()
     {
+        GameObject inja = this.lastinja;
         yield return new WaitForSeconds(0.75f);
         // Moves the marker's parent far outside the view instead of destroying it, so btp can
         // bring it back.
-        this.lastinja.transform.parent.GetComponent<RectTransform>().anchoredPosition = outofcadr;
+        inja.transform.parent.GetComponent<RectTransform>().anchoredPosition = outofcadr;
         yield return new WaitForSeconds(0.25f);
         inja_p++;
 

@@ -140,11 +140,11 @@ public class repeat_handler : MonoBehaviour
     {
         foreach (var item in _myActions)
         {
-            if (item.name.StartsWith("repeat(Clone)"))
+            if (item != null && item.name.StartsWith("repeat(Clone)"))
             {
                 item.gameObject.GetComponent<repeat_handler>().kill();
             }
-            else if (item.name.StartsWith("checkforward(Clone)"))
+            else if (item != null && item.name.StartsWith("checkforward(Clone)"))
             {
                 item.gameObject.GetComponent<chkforward_handler>().kill();
             }
@@ -252,8 +252,8 @@ public class repeat_handler : MonoBehaviour
 
         repeatline.GetComponent<RawImage>().color = new Color(0.85f, 0.85f, 0.85f, 1f);
 
-        // Perform "repeat" for this many times ... 
-        for (int i = 0; i < int.Parse(repeattext.GetComponent<InputField>().text); i++)
+        // Perform "repeat" for this many times; a field that holds no number ends the repeat.
+        for (int i = 0; int.TryParse(repeattext.GetComponent<InputField>().text, out repeatbar) && i < repeatbar; i++)
         {
             foreach (var item in _myActions)
             {

@@ -212,11 +212,11 @@ public class timeline_clicks : MonoBehaviour {
             myactioncreator._myActions.Remove(this.gameObject);
             foreach (GameObject x in this.gameObject.GetComponent<repeat_handler>()._myActions)
             {
-                if (x.name.StartsWith("repeat(Clone)"))
+                if (x != null && x.name.StartsWith("repeat(Clone)"))
                 {
                     x.gameObject.GetComponent<repeat_handler>().kill();
                 }
-                else if (x.name.StartsWith("checkforward(Clone)"))
+                else if (x != null && x.name.StartsWith("checkforward(Clone)"))
                 {
                     x.gameObject.GetComponent<chkforward_handler>().kill();
                 }

@@ -403,6 +403,11 @@ public class JobsTests
 		Assert.Equal(new Vector2(346, 626), find("divar").GetComponent<RectTransform>().anchoredPosition);
 		h.run("drag divar to 600 240");
 		Assert.Equal(new Vector2(346, 626), find("divar").GetComponent<RectTransform>().anchoredPosition);
+		// A wall is occupied still when the piece then also enters the probe, or leaves a wall beside it.
+		play(h, "drag divar#2 to 83 626|drag divar#2 to 400 626");
+		Assert.Equal(new Vector2(83, 626), find("divar#2").GetComponent<RectTransform>().anchoredPosition);
+		play(h, "put divar 609 230|put divar 739 230|drag divar to 346 230|drag divar to 739 230");
+		Assert.Equal(new Vector2(346, 230), find("divar").GetComponent<RectTransform>().anchoredPosition);
 		h.run("drag PlayerParent to 1100 300");
 		Assert.Equal(760, y("PlayerParent"));
 		h.run("drag obj_player to 80 100");

@@ -43,9 +43,10 @@ public class RulesTests
 	{
 		var h = at("levels", 6);
 		Assert.True(find("btn_fasl2").GetComponent<Button>().enabled);
-		play(h, "tap intro_back|tap btn_fasl2|tap btn_fasl4");
+		play(h, "tap intro_back|tap btn_fasl4");
 		Assert.Equal(0, find("EventSystem").GetComponent<sl_handle>().isins);
-		h.run("tap btn_m7");
+		play(h, "tap btn_fasl2|tap btn_m7");
+		Assert.Equal(2, find("EventSystem").GetComponent<sl_handle>().isins);
 		Assert.Equal("levels", SceneManager.GetActiveScene().name);
 	}
 
@@ -77,7 +78,9 @@ public class RulesTests
 	public void a_forward_into_a_wall_bumps_and_stays()
 	{
 		var h = at("main");
-		play(h, "put divar 477 628|drag btn_pforward onto timeline_panel|tap btn_progstart|wait 0.8");
+		// A second wall dropped on the same cell and moved off again leaves the first one there.
+		play(h, "put divar 477 628|tap tab_start|drag btn_pdivar to 477 626|drag divar(Clone) to 83 98|tap tab_move");
+		play(h, "drag btn_pforward onto timeline_panel|tap btn_progstart|wait 0.8");
 		Assert.True(find("isf").GetComponent<chk_handler>().iscol);
 		Assert.Equal(760, y("PlayerParent"));
 		Assert.Equal("player_nmove", find("obj_player").GetComponent<Animation>().playing);
@@ -105,6 +108,9 @@ public class RulesTests
 		play(h, "tap btn_progstart|wait 3");
 		Assert.Equal(760 - 2 * host.cell, y("PlayerParent"), 2);
 		Assert.Equal("end of repeating", h.printed.Last());
+		// A count that is no number repeats nothing, and the run still ends.
+		play(h, "wait 2|type repeattext -|tap btn_progstart|wait 2");
+		Assert.False(find("EventSystem").GetComponent<timeline_clicks>().isplaying);
 	}
 
 	[Fact]
