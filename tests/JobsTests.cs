@@ -126,7 +126,7 @@ public class JobsTests
 		Assert.Equal("3/6", find("btn_fasl2/txt_tedad").GetComponent<Text>().text);
 		Assert.False(find("img_islockf2").GetComponent<Image>().enabled);
 		Assert.True(find("img_islockf3").GetComponent<Image>().enabled);
-		// Issue 8: at the thresholds a chapter's label starts from 0.
+		// At the thresholds a chapter's label starts from 0.
 		at("levels", 6);
 		Assert.Equal("0/6", find("btn_fasl2/txt_tedad").GetComponent<Text>().text);
 		at("levels", 12);
@@ -224,7 +224,7 @@ public class JobsTests
 		Assert.Equal("forward(Clone)", find("repeat(Clone)").GetComponent<repeat_handler>()._myActions.Single().name);
 		Assert.Equal("forward(Clone)", find("checkforward(Clone)").GetComponent<chkforward_handler>()._myActions.Single().name);
 		Assert.Equal("turnleft(Clone)", find("checkforward(Clone)").GetComponent<chkforward_handler>()._mynotActions.Single().name);
-		// Issue 10: the drop on chknot leaves no stray copy.
+		// The drop on chknot leaves no stray copy.
 		Assert.NotNull(find("turnleft(Clone)"));
 		Assert.Null(find("turnleft(Clone)#2"));
 	}
@@ -270,7 +270,7 @@ public class JobsTests
 		Assert.Null(find("chknot"));
 		h.run("tap forward(Clone)");
 		Assert.Empty(creator()._myActions);
-		// Issue 12: a check takes a nested repeat with its block, and its else blocks.
+		// A check takes a nested repeat with its block, and its else blocks.
 		play(h, "drag btn_pcheckforward onto timeline_panel|tap tab_croshes|drag btn_prepeat onto checkforward(Clone)|tap tab_move|drag btn_pforward onto repeat(Clone)");
 		play(h, "drag btn_pturn onto checkforward(Clone)/chknot|tap checkforward(Clone)");
 		Assert.Null(find("checkforward(Clone)"));
@@ -425,7 +425,6 @@ public class JobsTests
 		Assert.Equal(495, y("divar"));
 	}
 
-	// Issue 5 too: any of the blinking walls may be hidden for a run.
 	[Fact]
 	public void a_run_hides_one_blinking_wall_any_of_them_and_they_blink_again()
 	{
