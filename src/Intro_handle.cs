@@ -96,8 +96,8 @@ public class intro_handle : MonoBehaviour {
 		Mode = 1;
 		IntroPanel.GetComponent<Button>().enabled = true;
 		yield return new WaitForSeconds(1.5f);
-		// Fades the panel colour over 40 steps. With i/40 the last step reaches 39/40, and line 95
-		// then sets the colour to white.
+		// Fades the panel colour over 40 steps. With i/40 the last step reaches 39/40; the colour is
+		// set to white once the logo has shown, below.
 		for (int i=0; i<40; i++) {
 			IntroPanel.GetComponent<Image>().color = Color.Lerp(AldetixC, MajC, i/40f);
 			// The wait is scaled by deltaTime and is tiny, so each step lasts about one frame.
