@@ -64,14 +64,6 @@ public class repeat_handler : MonoBehaviour
 
         // Two characters cap the count at 99; chknum puts back 3 when the field is left empty.
         repeattext.GetComponent<InputField>().characterLimit = 2;
-
-        try
-        {
-        }
-        catch (System.Exception err)
-        {
-            Debug.Log(err);
-        }
     }
 
     void Update()
