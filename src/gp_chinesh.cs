@@ -51,8 +51,7 @@ public class gp_chinesh : MonoBehaviour
     {
         if (SceneManager.GetActiveScene().name == "main" && GameObject.Find("btn_progstart").GetComponent<timeline_clicks>().isplaying == false)
         {
-            var mousep = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 1f);
-            gameObject.transform.position = Camera.main.ScreenToWorldPoint(mousep) + avalmouse;
+            gameObject.transform.position = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 1f)) + avalmouse;
         }
     }
 

@@ -64,8 +64,7 @@ public class list_clicks : MonoBehaviour
         }
 
         // The list background colour marks the active tab; each tab uses its own fixed RGB.
-        UnityEngine.UI.Image _img = GameObject.Find("list_view").GetComponent<UnityEngine.UI.Image>();
-        _img.color = new Color(0.654f, 0.858f, 0.839f);
+        GameObject.Find("list_view").GetComponent<UnityEngine.UI.Image>().color = new Color(0.654f, 0.858f, 0.839f);
     }
 
     public void croshesclick()
@@ -98,8 +97,7 @@ public class list_clicks : MonoBehaviour
             }
         }
 
-        UnityEngine.UI.Image _img = GameObject.Find("list_view").GetComponent<UnityEngine.UI.Image>();
-        _img.color = new Color(0.576f, 0.349f, 0.635f);
+        GameObject.Find("list_view").GetComponent<UnityEngine.UI.Image>().color = new Color(0.576f, 0.349f, 0.635f);
     }
 
     /// <summary>
@@ -122,8 +120,7 @@ public class list_clicks : MonoBehaviour
             BtnPStart.GetComponent<UnityEngine.UI.RawImage>().enabled = true;
         }
 
-        UnityEngine.UI.Image _img = GameObject.Find("list_view").GetComponent<UnityEngine.UI.Image>();
-        _img.color = new Color(0.647f, 0.811f, 0.341f);
+        GameObject.Find("list_view").GetComponent<UnityEngine.UI.Image>().color = new Color(0.647f, 0.811f, 0.341f);
     }
 
     /// <summary>
@@ -146,8 +143,7 @@ public class list_clicks : MonoBehaviour
             BtnPStart.GetComponent<UnityEngine.UI.RawImage>().enabled = false;
         }
 
-        UnityEngine.UI.Image _img = GameObject.Find("list_view").GetComponent<UnityEngine.UI.Image>();
-        _img.color = new Color(0.921f, 0.737f, 0.266f);
+        GameObject.Find("list_view").GetComponent<UnityEngine.UI.Image>().color = new Color(0.921f, 0.737f, 0.266f);
     }
 
 }

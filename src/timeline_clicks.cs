@@ -294,8 +294,7 @@ public class timeline_clicks : MonoBehaviour {
     }
     public void pturndrag() {
         ispt=true;
-        Vector3 v3=new Vector3(Input.mousePosition.x,Input.mousePosition.y,10);
-        obj_pturn.transform.position=Camera.main.ScreenToWorldPoint(v3)+avalmouse;
+        obj_pturn.transform.position=Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,Input.mousePosition.y,10))+avalmouse;
         
     }
     public void pturndrop() {
@@ -318,8 +317,7 @@ public class timeline_clicks : MonoBehaviour {
     }
     public void pforwarddrag() {
         ispf=true;
-        Vector3 v3=new Vector3(Input.mousePosition.x,Input.mousePosition.y,10);
-        obj_pforward.transform.position=Camera.main.ScreenToWorldPoint(v3)+avalmouse;
+        obj_pforward.transform.position=Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,Input.mousePosition.y,10))+avalmouse;
         
     }
     public void pforwarddrop() {
@@ -339,8 +337,7 @@ public class timeline_clicks : MonoBehaviour {
     }
     public void prepeatdrag() {
         ispr=true;
-        Vector3 v3=new Vector3(Input.mousePosition.x,Input.mousePosition.y,10);
-        obj_prepeat.transform.position=Camera.main.ScreenToWorldPoint(v3)+avalmouse;
+        obj_prepeat.transform.position=Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,Input.mousePosition.y,10))+avalmouse;
         
     }
     public void prepeatdrop() {
@@ -360,8 +357,7 @@ public class timeline_clicks : MonoBehaviour {
     }
     public void pchkfdrag() {
         ispcf=true;
-        Vector3 v3=new Vector3(Input.mousePosition.x,Input.mousePosition.y,10);
-        obj_pcheckforward.transform.position=Camera.main.ScreenToWorldPoint(v3)+avalmouse;
+        obj_pcheckforward.transform.position=Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,Input.mousePosition.y,10))+avalmouse;
         
     }
     public void pchkfdrop() {
@@ -381,8 +377,7 @@ public class timeline_clicks : MonoBehaviour {
         avalmouse=obj_pdivar.transform.position-Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,Input.mousePosition.y,10));
     }
     public void pdivardrag() {
-        Vector3 v3=new Vector3(Input.mousePosition.x,Input.mousePosition.y,10);
-        obj_pdivar.transform.position=Camera.main.ScreenToWorldPoint(v3)+avalmouse;
+        obj_pdivar.transform.position=Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,Input.mousePosition.y,10))+avalmouse;
         
     }
     public void pdivardrop() {
@@ -401,8 +396,7 @@ public class timeline_clicks : MonoBehaviour {
         avalmouse=obj_pr_divar.transform.position-Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,Input.mousePosition.y,10));
     }
     public void pr_divardrag() {
-        Vector3 v3=new Vector3(Input.mousePosition.x,Input.mousePosition.y,10);
-        obj_pr_divar.transform.position=Camera.main.ScreenToWorldPoint(v3)+avalmouse;
+        obj_pr_divar.transform.position=Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,Input.mousePosition.y,10))+avalmouse;
         
     }
     public void pr_divardrop() {
@@ -418,8 +412,7 @@ public class timeline_clicks : MonoBehaviour {
     }
     public void pstartdrag() {
         ispst=true;
-        Vector3 v3=new Vector3(Input.mousePosition.x,Input.mousePosition.y,10);
-        obj_pstart.transform.position=Camera.main.ScreenToWorldPoint(v3)+avalmouse;
+        obj_pstart.transform.position=Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,Input.mousePosition.y,10))+avalmouse;
         
     }
     public void pstartdrop() {
