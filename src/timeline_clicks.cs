@@ -383,8 +383,8 @@ public class timeline_clicks : MonoBehaviour {
     public void pdivardrop() {
         // The wall is created at the pointer position under game_pad. It is always created, even
         // outside the board; the placement is left to jesmdrop.
-        GameObject testgp = Instantiate(obj_divar, Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,Input.mousePosition.y,1)), transform.rotation, GameObject.Find("game_pad").transform);
-        testgp.GetComponent<gp_chinesh>().jesmdrop();
+        GameObject mydivar = Instantiate(obj_divar, Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,Input.mousePosition.y,1)), transform.rotation, GameObject.Find("game_pad").transform);
+        mydivar.GetComponent<gp_chinesh>().jesmdrop();
 
         obj_pdivar.transform.localScale=new Vector3(2.352829f,1.176413f,1);
         obj_pdivar.GetComponent<RectTransform>().anchoredPosition = PDivar;
@@ -400,8 +400,8 @@ public class timeline_clicks : MonoBehaviour {
         
     }
     public void pr_divardrop() {
-        GameObject testgp = Instantiate(obj_r_divar, Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,Input.mousePosition.y,1)), transform.rotation, GameObject.Find("game_pad").transform);
-        testgp.GetComponent<gp_chinesh>().jesmdrop();
+        GameObject mydivar = Instantiate(obj_r_divar, Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,Input.mousePosition.y,1)), transform.rotation, GameObject.Find("game_pad").transform);
+        mydivar.GetComponent<gp_chinesh>().jesmdrop();
 
         obj_pr_divar.transform.localScale=new Vector3(2.352829f,1.176413f,1);
         obj_pr_divar.GetComponent<RectTransform>().anchoredPosition = PRDivar;
