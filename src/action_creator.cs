@@ -443,17 +443,17 @@ public class action_creator : MonoBehaviour
         anim_listpnl.Play("list_show");
 
 
-        foreach (var de in myalldivars)
+        foreach (var item in myalldivars)
         {
             // Walls whose gp_chinesh is active restart blinking through its coroutine; the rest
             // just replay the blink clip.
-            if (de.GetComponent<gp_chinesh>().isActiveAndEnabled)
+            if (item.GetComponent<gp_chinesh>().isActiveAndEnabled)
             {
-                de.GetComponent<gp_chinesh>().StartCoroutine("setcheshmak");
+                item.GetComponent<gp_chinesh>().StartCoroutine("setcheshmak");
             }
             else
             {
-                de.GetComponent<Animation>().Play("divar_cheshmak");
+                item.GetComponent<Animation>().Play("divar_cheshmak");
             }
         }
 

@@ -205,24 +205,24 @@ public class chkforward_handler : MonoBehaviour
         // Destroyed blocks compare equal to null in Unity, so they are dropped before the loop to
         // keep spacing from counting them.
         while (_myActions.Remove(null)) {}
-        foreach (var z in _myActions)
+        foreach (var item in _myActions)
         {
-            if (z != null) {
-                z.GetComponent<RectTransform>().anchoredPosition = new Vector2(act_fasele, 70);
-                if (z.name.StartsWith("repeat(Clone)")) {
-                    z.GetComponent<repeat_handler>().ActionChin();
+            if (item != null) {
+                item.GetComponent<RectTransform>().anchoredPosition = new Vector2(act_fasele, 70);
+                if (item.name.StartsWith("repeat(Clone)")) {
+                    item.GetComponent<repeat_handler>().ActionChin();
                     // A nested container is laid out first, and the cursor then continues from its
                     // own cursor plus 0.38 of its line width, so the next block starts after the
                     // container's closing line.
-                    act_fasele = z.GetComponent<repeat_handler>().act_fasele + z.GetComponent<repeat_handler>().repeatline.GetComponent<RectTransform>().rect.width * 0.38f;
-                } else if (z.name.StartsWith("checkforward(Clone)")) {
-                    z.GetComponent<chkforward_handler>().ActionChin();
-                    act_fasele = z.GetComponent<chkforward_handler>().act_fasele + z.GetComponent<chkforward_handler>().chkline.GetComponent<RectTransform>().rect.width * 0.38f;
+                    act_fasele = item.GetComponent<repeat_handler>().act_fasele + item.GetComponent<repeat_handler>().repeatline.GetComponent<RectTransform>().rect.width * 0.38f;
+                } else if (item.name.StartsWith("checkforward(Clone)")) {
+                    item.GetComponent<chkforward_handler>().ActionChin();
+                    act_fasele = item.GetComponent<chkforward_handler>().act_fasele + item.GetComponent<chkforward_handler>().chkline.GetComponent<RectTransform>().rect.width * 0.38f;
                 } else {
-                    act_fasele += z.GetComponent<RectTransform>().rect.width * 0.545f;
+                    act_fasele += item.GetComponent<RectTransform>().rect.width * 0.545f;
                 }
             } else
-                _myActions.Remove(z);
+                _myActions.Remove(item);
         }
 
         // The marker is briefly moved to this block's parent so its anchoredPosition uses the same
@@ -234,21 +234,21 @@ public class chkforward_handler : MonoBehaviour
         act_fasele += chknot.GetComponent<RectTransform>().rect.width * 0.545f;
 
         while (_mynotActions.Remove(null)) {}
-        foreach (var dg in _mynotActions)
+        foreach (var item in _mynotActions)
         {
-            if (dg != null) {
-                dg.GetComponent<RectTransform>().anchoredPosition = new Vector2(act_fasele, 70);
-                if (dg.name.StartsWith("repeat(Clone)")) {
-                    dg.GetComponent<repeat_handler>().ActionChin();
-                    act_fasele = dg.GetComponent<repeat_handler>().act_fasele + dg.GetComponent<repeat_handler>().repeatline.GetComponent<RectTransform>().rect.width * 0.38f;
-                } else if (dg.name.StartsWith("checkforward(Clone)")) {
-                    dg.GetComponent<chkforward_handler>().ActionChin();
-                    act_fasele = dg.GetComponent<chkforward_handler>().act_fasele + dg.GetComponent<chkforward_handler>().chkline.GetComponent<RectTransform>().rect.width * 0.38f;
+            if (item != null) {
+                item.GetComponent<RectTransform>().anchoredPosition = new Vector2(act_fasele, 70);
+                if (item.name.StartsWith("repeat(Clone)")) {
+                    item.GetComponent<repeat_handler>().ActionChin();
+                    act_fasele = item.GetComponent<repeat_handler>().act_fasele + item.GetComponent<repeat_handler>().repeatline.GetComponent<RectTransform>().rect.width * 0.38f;
+                } else if (item.name.StartsWith("checkforward(Clone)")) {
+                    item.GetComponent<chkforward_handler>().ActionChin();
+                    act_fasele = item.GetComponent<chkforward_handler>().act_fasele + item.GetComponent<chkforward_handler>().chkline.GetComponent<RectTransform>().rect.width * 0.38f;
                 } else {
-                    act_fasele += dg.GetComponent<RectTransform>().rect.width * 0.545f;
+                    act_fasele += item.GetComponent<RectTransform>().rect.width * 0.545f;
                 }
             } else
-                _mynotActions.Remove(dg);
+                _mynotActions.Remove(item);
         }
 
         // Same reparenting as for the else marker; y is kept so only the line's horizontal end
@@ -290,11 +290,11 @@ public class chkforward_handler : MonoBehaviour
 
             playerdir = myactioncreator.playerdir;
 
-            foreach (var _actions in _myActions)
+            foreach (var item in _myActions)
             {
-                _actions.GetComponent<RawImage>().color = new Color(0.85f, 0.85f, 0.85f, 1f);
+                item.GetComponent<RawImage>().color = new Color(0.85f, 0.85f, 0.85f, 1f);
 
-                if (_actions.name == "forward(Clone)") {
+                if (item.name == "forward(Clone)") {
                     // iscol is read again for each forward step, since earlier steps in this
                     // branch move the player and change what lies ahead.
                     if (!GameObject.Find("isf").GetComponent<chk_handler>().iscol) {
@@ -326,7 +326,7 @@ public class chkforward_handler : MonoBehaviour
                         yield return new WaitForSeconds(0.7f);
                     }
 
-                } else if (_actions.name == "turnleft(Clone)") {
+                } else if (item.name == "turnleft(Clone)") {
 
                     // Each turn rotates by 90 degrees and advances the direction index, wrapping 3
                     // back to 0, and writes it back so later blocks and the parent see the new
@@ -339,33 +339,33 @@ public class chkforward_handler : MonoBehaviour
                         playerdir = 0;
                     myactioncreator.playerdir = playerdir;
 
-                } else if (_actions.name.StartsWith("repeat(Clone)")) {
+                } else if (item.name.StartsWith("repeat(Clone)")) {
 
                     // A nested block runs as its own coroutine, polled each frame until its isstop
                     // drops. If playback is stopped meanwhile, the child is halted and the wait
                     // ends.
-                    _actions.GetComponent<repeat_handler>().StartCoroutine("ActionRunner");
+                    item.GetComponent<repeat_handler>().StartCoroutine("ActionRunner");
                     childisstop = true;
 
                     while (childisstop) {
-                        childisstop = _actions.GetComponent<repeat_handler>().isstop;
+                        childisstop = item.GetComponent<repeat_handler>().isstop;
                         if (!GameObject.Find("EventSystem").GetComponent<timeline_clicks>().isplaying) {
                             childisstop = false;
-                            _actions.GetComponent<repeat_handler>().StopCoroutine("ActionRunner");
+                            item.GetComponent<repeat_handler>().StopCoroutine("ActionRunner");
                         }
                         yield return null;
                     }
 
-                } else if (_actions.name.StartsWith("checkforward(Clone)")) {
+                } else if (item.name.StartsWith("checkforward(Clone)")) {
 
-                    _actions.GetComponent<chkforward_handler>().StartCoroutine("ActionRunner");
+                    item.GetComponent<chkforward_handler>().StartCoroutine("ActionRunner");
                     childisstop = true;
 
                     while (childisstop) {
-                        childisstop = _actions.GetComponent<chkforward_handler>().isstop;
+                        childisstop = item.GetComponent<chkforward_handler>().isstop;
                         if (!GameObject.Find("EventSystem").GetComponent<timeline_clicks>().isplaying) {
                             childisstop = false;
-                            _actions.GetComponent<chkforward_handler>().StopCoroutine("ActionRunner");
+                            item.GetComponent<chkforward_handler>().StopCoroutine("ActionRunner");
                         }
                         yield return null;
                     }
@@ -374,7 +374,7 @@ public class chkforward_handler : MonoBehaviour
                 // The heading is reloaded after each block because a nested child writes its turns
                 // to action_creator, not to this copy.
                 playerdir = myactioncreator.playerdir;
-                _actions.GetComponent<RawImage>().color = new Color(1f, 1f, 1f, 1f);
+                item.GetComponent<RawImage>().color = new Color(1f, 1f, 1f, 1f);
             }
         myactioncreator.playerdir = playerdir;
         
@@ -383,11 +383,11 @@ public class chkforward_handler : MonoBehaviour
             chknot.GetComponent<RawImage>().color = new Color(0.85f, 0.85f, 0.85f, 1f);
             playerdir = myactioncreator.playerdir;
 
-            foreach (var _actions in _mynotActions)
+            foreach (var item in _mynotActions)
             {
-                _actions.GetComponent<RawImage>().color = new Color(0.85f, 0.85f, 0.85f, 1f);
+                item.GetComponent<RawImage>().color = new Color(0.85f, 0.85f, 0.85f, 1f);
 
-                if (_actions.name == "forward(Clone)") {
+                if (item.name == "forward(Clone)") {
                     if (!GameObject.Find("isf").GetComponent<chk_handler>().iscol) {
 
                         switch (playerdir) {
@@ -412,7 +412,7 @@ public class chkforward_handler : MonoBehaviour
                         yield return new WaitForSeconds(0.7f);
                     }
                     
-                } else if (_actions.name == "turnleft(Clone)") {
+                } else if (item.name == "turnleft(Clone)") {
 
                     PlayerParent.transform.Rotate(new Vector3(0, 0, 90f));
                     anim_player.PlayQueued("player_turn");
@@ -422,37 +422,37 @@ public class chkforward_handler : MonoBehaviour
                         playerdir = 0;
                     myactioncreator.playerdir = playerdir;
 
-                } else if (_actions.name.StartsWith("repeat(Clone)")) {
+                } else if (item.name.StartsWith("repeat(Clone)")) {
 
-                    _actions.GetComponent<repeat_handler>().StartCoroutine("ActionRunner");
+                    item.GetComponent<repeat_handler>().StartCoroutine("ActionRunner");
                     childisstop = true;
 
                     while (childisstop) {
-                        childisstop = _actions.GetComponent<repeat_handler>().isstop;
+                        childisstop = item.GetComponent<repeat_handler>().isstop;
                         if (!GameObject.Find("EventSystem").GetComponent<timeline_clicks>().isplaying) {
                             childisstop = false;
-                            _actions.GetComponent<repeat_handler>().StopCoroutine("ActionRunner");
+                            item.GetComponent<repeat_handler>().StopCoroutine("ActionRunner");
                         }
                         yield return null;
                     }
 
-                } else if (_actions.name.StartsWith("checkforward(Clone)")) {
+                } else if (item.name.StartsWith("checkforward(Clone)")) {
 
-                    _actions.GetComponent<chkforward_handler>().StartCoroutine("ActionRunner");
+                    item.GetComponent<chkforward_handler>().StartCoroutine("ActionRunner");
                     childisstop = true;
 
                     while (childisstop) {
-                        childisstop = _actions.GetComponent<chkforward_handler>().isstop;
+                        childisstop = item.GetComponent<chkforward_handler>().isstop;
                         if (!GameObject.Find("EventSystem").GetComponent<timeline_clicks>().isplaying) {
                             childisstop = false;
-                            _actions.GetComponent<chkforward_handler>().StopCoroutine("ActionRunner");
+                            item.GetComponent<chkforward_handler>().StopCoroutine("ActionRunner");
                         }
                         yield return null;
                     }
                     
                 }
                 playerdir = myactioncreator.playerdir;
-                _actions.GetComponent<RawImage>().color = new Color(1f, 1f, 1f, 1f);
+                item.GetComponent<RawImage>().color = new Color(1f, 1f, 1f, 1f);
             }
         myactioncreator.playerdir = playerdir;
         }
@@ -470,26 +470,26 @@ public class chkforward_handler : MonoBehaviour
     public IEnumerator ActionStopper()
     {
         
-        foreach (var _actions in _myActions)
+        foreach (var item in _myActions)
         {
-            _actions.GetComponent<RawImage>().color = new Color(1f, 1f, 1f, 1f);
-            if (_actions.name.StartsWith("repeat(Clone)")) {
-                _actions.GetComponent<repeat_handler>().StopCoroutine("ActionRunner");
-                _actions.GetComponent<repeat_handler>().StartCoroutine("ActionStopper");
-            } else if (_actions.name.StartsWith("checkforward(Clone)")) {
-                _actions.GetComponent<chkforward_handler>().StopCoroutine("ActionRunner");
-                _actions.GetComponent<chkforward_handler>().StartCoroutine("ActionStopper");
+            item.GetComponent<RawImage>().color = new Color(1f, 1f, 1f, 1f);
+            if (item.name.StartsWith("repeat(Clone)")) {
+                item.GetComponent<repeat_handler>().StopCoroutine("ActionRunner");
+                item.GetComponent<repeat_handler>().StartCoroutine("ActionStopper");
+            } else if (item.name.StartsWith("checkforward(Clone)")) {
+                item.GetComponent<chkforward_handler>().StopCoroutine("ActionRunner");
+                item.GetComponent<chkforward_handler>().StartCoroutine("ActionStopper");
             }
         }
-        foreach (var _actions in _mynotActions)
+        foreach (var item in _mynotActions)
         {
-            _actions.GetComponent<RawImage>().color = new Color(1f, 1f, 1f, 1f);
-            if (_actions.name.StartsWith("repeat(Clone)")) {
-                _actions.GetComponent<repeat_handler>().StopCoroutine("ActionRunner");
-                _actions.GetComponent<repeat_handler>().StartCoroutine("ActionStopper");
-            } else if (_actions.name.StartsWith("checkforward(Clone)")) {
-                _actions.GetComponent<chkforward_handler>().StopCoroutine("ActionRunner");
-                _actions.GetComponent<chkforward_handler>().StartCoroutine("ActionStopper");
+            item.GetComponent<RawImage>().color = new Color(1f, 1f, 1f, 1f);
+            if (item.name.StartsWith("repeat(Clone)")) {
+                item.GetComponent<repeat_handler>().StopCoroutine("ActionRunner");
+                item.GetComponent<repeat_handler>().StartCoroutine("ActionStopper");
+            } else if (item.name.StartsWith("checkforward(Clone)")) {
+                item.GetComponent<chkforward_handler>().StopCoroutine("ActionRunner");
+                item.GetComponent<chkforward_handler>().StartCoroutine("ActionStopper");
             }
         }
         chkline.GetComponent<RawImage>().color = new Color(1f, 1f, 1f, 1f);
