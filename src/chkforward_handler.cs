@@ -116,28 +116,28 @@ public class chkforward_handler : MonoBehaviour
         foreach (var x in _myActions) {
             // A destroyed entry is passed over before its name is read.
             if (x != null && x.name.StartsWith("repeat(Clone)"))
-                x.gameObject.GetComponent<repeat_handler>().kill();
+                x.GetComponent<repeat_handler>().kill();
             else if (x != null && x.name.StartsWith("checkforward(Clone)"))
-                x.gameObject.GetComponent<chkforward_handler>().kill();
+                x.GetComponent<chkforward_handler>().kill();
             else if (x != null)
                 Destroy(x);
         }
         foreach (var x in _mynotActions) {
             if (x != null && x.name.StartsWith("repeat(Clone)"))
-                x.gameObject.GetComponent<repeat_handler>().kill();
+                x.GetComponent<repeat_handler>().kill();
             else if (x != null && x.name.StartsWith("checkforward(Clone)"))
-                x.gameObject.GetComponent<chkforward_handler>().kill();
+                x.GetComponent<chkforward_handler>().kill();
             else if (x != null)
                 Destroy(x);
         }
         // The else marker and the line are reset here because kill is the only place this block
         // disposes of them before destroying itself.
-        gameObject.GetComponent<chkforward_handler>().chknot.GetComponent<RawImage>().color = new Color(0.85f, 0.85f, 0.85f, 1f);
+        chknot.GetComponent<RawImage>().color = new Color(0.85f, 0.85f, 0.85f, 1f);
         // Destroy errors on a missing chkline are swallowed so the lists are still cleared and the
         // object destroyed.
         try
         {
-            Destroy(gameObject.GetComponent<chkforward_handler>().chkline);
+            Destroy(chkline);
         }
         catch (Exception) { }
         _myActions.Clear();

@@ -134,11 +134,11 @@ public class repeat_handler : MonoBehaviour
         {
             if (item != null && item.name.StartsWith("repeat(Clone)"))
             {
-                item.gameObject.GetComponent<repeat_handler>().kill();
+                item.GetComponent<repeat_handler>().kill();
             }
             else if (item != null && item.name.StartsWith("checkforward(Clone)"))
             {
-                item.gameObject.GetComponent<chkforward_handler>().kill();
+                item.GetComponent<chkforward_handler>().kill();
             }
             else if (item != null)
             {
@@ -149,7 +149,7 @@ public class repeat_handler : MonoBehaviour
             {
                 // Only repeat children carry a repeatline; for the rest GetComponent returns null
                 // and the exception is swallowed, as it also is for items already destroyed above.
-                Destroy(item.gameObject.GetComponent<repeat_handler>().repeatline);
+                Destroy(item.GetComponent<repeat_handler>().repeatline);
             }
             catch (System.Exception)
             {

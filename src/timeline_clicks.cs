@@ -214,11 +214,11 @@ public class timeline_clicks : MonoBehaviour {
             {
                 if (x != null && x.name.StartsWith("repeat(Clone)"))
                 {
-                    x.gameObject.GetComponent<repeat_handler>().kill();
+                    x.GetComponent<repeat_handler>().kill();
                 }
                 else if (x != null && x.name.StartsWith("checkforward(Clone)"))
                 {
-                    x.gameObject.GetComponent<chkforward_handler>().kill();
+                    x.GetComponent<chkforward_handler>().kill();
                 }
                 else if (x != null)
                 {
